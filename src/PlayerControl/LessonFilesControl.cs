@@ -75,6 +75,7 @@ namespace PlayerControl
             this.ListType = LFFileListDirectory.MyFiles;
 
             this.DragEnter += new System.Windows.Forms.DragEventHandler(this.LessonFilesControl_DragEnter);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.LessonFilesControl_DragDrop);
             fileListBox.KeyDown += new KeyEventHandler(this.fileListBox_KeyDown);
             fileListBox.DragEnter += new System.Windows.Forms.DragEventHandler(this.fileListBox_DragEnter);
             fileListBox.DragDrop += new System.Windows.Forms.DragEventHandler(this.fileListBox_DragDrop);
