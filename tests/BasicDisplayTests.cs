@@ -21,7 +21,7 @@ public class BasicDisplayTests : IDisposable
     {
         this.display.SetControlImage(DBControlType.BackgroundImage, Host.Image(325, 123, Color.White), null, null, null);
         this.display.SetControlImage(DBControlType.TabulatorLeft, Host.Image(6, 16, Color.Green), null, null, null);
-        this.display.SetControlImage(DBControlType.TabulatorRight, Host.Image(6, 16, Color.Green), null, null, null);
+        this.display.SetControlImage(DBControlType.TabulatorRight, Host.Image(6, 16, Color.Red), null, null, null);
         this.display.SetControlImage(DBControlType.CurPosUpper, Host.Image(10, 10, Color.Blue), null, null, null);
         this.display.SetControlImage(DBControlType.CurPosLower, Host.Image(10, 10, Color.Blue), Host.Image(10, 10, Color.Red), null, null);
         this.display.SeekEnabled = true;
@@ -114,6 +114,11 @@ public class BasicDisplayTests : IDisposable
 
         Host.Drag(this.rightTab, 275, 124);
         Assert.Equal("TabulatorRight RightTabMoved 49998", this.log[1]);
+
+        // Its thumb now lies under the left tab's track: seen through it, and raised under the mouse.
+        Assert.Equal(Color.Red.ToArgb(), Host.Pixel(this.leftTab, 159, 5).ToArgb());
+        Host.Mouse(this.leftTab, "MouseMove", MouseButtons.None, 159);
+        Assert.True(this.display.Controls.GetChildIndex(this.rightTab) < this.display.Controls.GetChildIndex(this.leftTab));
 
         // A right double-click ends the left tab's track at the right tab.
         Host.Mouse(this.rightTab, "MouseDoubleClick", MouseButtons.Right, 124, 2);

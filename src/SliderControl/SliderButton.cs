@@ -95,7 +95,7 @@ namespace SliderControl
             this.thumbX = this.previousX = 0;
             this.previousValue = 0;
             this.Visible = true;
-            this.Invalidate();
+            this.Redraw();
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace SliderControl
             set
             {
                 this.thumbX = Math.Max(0, Math.Min(this.travel, this.previousX + value));
-                this.Invalidate();
+                this.Redraw();
             }
         }
 
@@ -130,7 +130,7 @@ namespace SliderControl
             set
             {
                 this.actionEnabled = value;
-                this.Invalidate();
+                this.Redraw();
             }
         }
 
@@ -144,7 +144,7 @@ namespace SliderControl
             {
                 this.animateTimer.Enabled = value;
                 this.animateShown = false;
-                this.Invalidate();
+                this.Redraw();
             }
         }
 
@@ -178,7 +178,7 @@ namespace SliderControl
                     this.AnimateTimer = true;
                     break;
             }
-            this.Invalidate();
+            this.Redraw();
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace SliderControl
             {
                 this.thumbX = this.previousX = (int) (value * this.travel / VALUE_MAX);
                 this.previousValue = value;
-                this.Invalidate();
+                this.Redraw();
             }
         }
 
@@ -209,7 +209,7 @@ namespace SliderControl
                 this.thumbX = Math.Max(0, Math.Min(c, thumbScreenX - a));
                 this.previousX = Math.Max(0, Math.Min(c, previousScreenX - a));
                 this.previousValue = this.ToValue(this.previousX);
-                this.Invalidate();
+                this.Redraw();
             }
         }
 
@@ -294,7 +294,7 @@ namespace SliderControl
             }
             this.previousX = committedX;
             this.thumbX = thumbX;
-            this.Invalidate();
+            this.Redraw();
         }
 
         private long ToValue(int x)
@@ -322,12 +322,11 @@ namespace SliderControl
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (this.MouseActive && (e.Button == MouseButtons.Left) &&
-                (e.X >= this.thumbX) && (e.X < this.thumbX + this.Width - this.travel))
+            if (this.MouseActive && (e.Button == MouseButtons.Left) && this.ThumbContains(e.X))
             {
                 this.dragging = true;
                 this.grabX = e.X - this.thumbX;
-                this.Invalidate();
+                this.Redraw();
                 this.OnMyEvent(EventTypeSlider.Engage);
             }
         }
@@ -339,6 +338,33 @@ namespace SliderControl
             {
                 this.DeltaValue = e.X - this.grabX - this.previousX;
                 this.OnMyEvent(EventTypeSlider.Move);
+            }
+            else if ((e.Button == MouseButtons.None) && (this.Parent != null) && !this.ThumbContains(e.X))
+            {
+                this.RaiseThumbBelow(new Point(this.Left + e.X, this.Top + e.Y));
+            }
+        }
+
+        private bool ThumbContains(int x)
+        {
+            return (x >= this.thumbX) && (x < this.thumbX + this.Width - this.travel);
+        }
+
+        /// <summary>
+        /// The track fills the whole control, so where the two marker tabs' tracks overlap, a
+        /// thumb under this track is brought to the front once the mouse rests on it.
+        /// </summary>
+        private void RaiseThumbBelow(Point point)
+        {
+            foreach (Control sibling in this.Parent.Controls)
+            {
+                SliderButton slider = sibling as SliderButton;
+                if ((slider != null) && (slider != this) && slider.Visible &&
+                    slider.Bounds.Contains(point) && slider.ThumbContains(point.X - slider.Left))
+                {
+                    slider.BringToFront();
+                    return;
+                }
             }
         }
 
@@ -388,40 +414,73 @@ namespace SliderControl
         {
             base.OnMouseEnter(e);
             this.mouseOver = true;
-            this.Invalidate();
+            this.Redraw();
         }
 
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
             this.mouseOver = false;
-            this.Invalidate();
+            this.Redraw();
         }
 
         private void animateTimer_Tick(object sender, EventArgs e)
         {
             this.animateShown = !this.animateShown && (this.mcImage != null);
-            this.Invalidate();
+            this.Redraw();
         }
 
+        /// <summary>
+        /// Repaints the track and whatever overlaps it, since a thumb may show through another
+        /// slider's track.
+        /// </summary>
+        private void Redraw()
+        {
+            if (this.Parent != null)
+                this.Parent.Invalidate(this.Bounds, true);
+            else
+                this.Invalidate();
+        }
+
+        private Image ThumbImage()
+        {
+            if (this.dragging)
+                return this.images[2];
+            if (this.slaved)
+                return this.images[this.imageOnLockon];
+            if (this.animateShown)
+                return this.mcImage;
+            if (!this.actionEnabled)
+                return this.images[3];
+            if (this.mouseOver)
+                return this.images[this.imageOnMouse];
+            return this.images[0];
+        }
+
+        /// <summary>
+        /// A transparent track shows the parent but hides the other sliders, so the thumbs of those
+        /// that it overlaps are drawn first, then its own.
+        /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Image image = this.images[0];
-            if (this.dragging)
-                image = this.images[2];
-            else if (this.slaved)
-                image = this.images[this.imageOnLockon];
-            else if (this.animateShown)
-                image = this.mcImage;
-            else if (!this.actionEnabled)
-                image = this.images[3];
-            else if (this.mouseOver)
-                image = this.images[this.imageOnMouse];
+            foreach (Control sibling in this.Parent.Controls)
+            {
+                SliderButton slider = sibling as SliderButton;
+                if ((slider != null) && (slider != this) && slider.Visible && slider.Bounds.IntersectsWith(this.Bounds))
+                {
+                    slider.DrawThumb(e.Graphics, slider.Left - this.Left, slider.Top - this.Top);
+                }
+            }
+            this.DrawThumb(e.Graphics, 0, 0);
+        }
 
+        private void DrawThumb(Graphics graphics, int x, int y)
+        {
+            Image image = this.ThumbImage();
             if (image != null)
             {
-                e.Graphics.DrawImage(image, this.thumbX, 0, image.Width, image.Height);
+                graphics.DrawImage(image, x + this.thumbX, y, image.Width, image.Height);
             }
         }
     }
