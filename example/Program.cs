@@ -76,6 +76,9 @@ namespace Example
             {
                 this.files.SetProperty(tab, Plain(16, 14, Color.SteelBlue), Plain(16, 14, Color.LightBlue), Plain(16, 14, Color.Navy), Plain(16, 14, Color.Gray));
             }
+            // The images leave the session and handout tabs disabled until a session has files.
+            this.files.SetCommand(LFCommandType.EnableSessionFiles);
+            this.files.SetCommand(LFCommandType.EnableHandoutFiles);
             this.files.AllowDrop = true;
             this.files.EventLessonFiles += this.files_EventLessonFiles;
             this.ShowFiles(LFFileListDirectory.MyFiles);
