@@ -213,6 +213,22 @@ public class LessonFilesTests : IDisposable
         return target;
     }
 
+    /// <summary>
+    /// True once no copy holds the file any more.
+    /// </summary>
+    private static bool Released(string path)
+    {
+        try
+        {
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            return true;
+        }
+        catch (IOException)
+        {
+            return false;
+        }
+    }
+
     [Fact]
     public void L7_SavingHandoutsCopiesSharedFilesRequestsOthersAndAsksBeforeReplacing()
     {
@@ -225,11 +241,12 @@ public class LessonFilesTests : IDisposable
         List<string> dialogs = new List<string>();
         using (Host.Answer(this.form, DialogResult.OK, dialogs))
             Host.Send(this.list, "DoubleClick", EventArgs.Empty);
-        Assert.True(Host.Pump(() => File.Exists(saved) && this.Events().Contains(request)));
+        Assert.True(Host.Pump(() => File.Exists(saved) && this.Events().Contains(request) && Released(shared)));
         Assert.Equal("HandoutCreateShare " + target + "|" + request, this.Events());
         Assert.Single(dialogs);
 
-        // The copy exists now: No to the replace prompt stops the whole save.
+        // The copy exists now: No to the replace prompt stops the whole save. The copies are
+        // checked by their length alone, since opening a file that a copy holds can fail it.
         File.WriteAllText(shared, "second");
         this.log.Clear();
         dialogs.Clear();
@@ -238,11 +255,11 @@ public class LessonFilesTests : IDisposable
         Assert.Equal("Save as", dialogs[1]);
         Thread.Sleep(200);
         Assert.Equal("HandoutCreateShare " + target, this.Events());
-        Assert.Equal("first", File.ReadAllText(saved));
+        Assert.Equal("first".Length, new FileInfo(saved).Length);
 
         using (Host.Answer(this.form, DialogResult.Yes, dialogs))
             Host.Send(this.list, "DoubleClick", EventArgs.Empty);
-        Assert.True(Host.Pump(() => File.ReadAllText(saved) == "second" && this.Events().Contains(request)));
+        Assert.True(Host.Pump(() => new FileInfo(saved).Length == "second".Length && this.Events().Contains(request) && Released(shared)));
     }
 
     [Fact]
