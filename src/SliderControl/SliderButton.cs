@@ -107,7 +107,7 @@ namespace SliderControl
             get { return this.thumbX - this.previousX; }
             set
             {
-                this.thumbX = Math.Max(0, Math.Min(this.travel, this.previousX + value));
+                this.thumbX = this.InTravel(this.previousX + value);
                 this.Redraw();
             }
         }
@@ -206,8 +206,8 @@ namespace SliderControl
                 int previousScreenX = this.Left + this.previousX;
                 this.travel = c;
                 this.Bounds = new Rectangle(a, this.Top, b, this.Height);
-                this.thumbX = Math.Max(0, Math.Min(c, thumbScreenX - a));
-                this.previousX = Math.Max(0, Math.Min(c, previousScreenX - a));
+                this.thumbX = this.InTravel(thumbScreenX - a);
+                this.previousX = this.InTravel(previousScreenX - a);
                 this.previousValue = this.ToValue(this.previousX);
                 this.Redraw();
             }
@@ -250,7 +250,7 @@ namespace SliderControl
                 case PropertyGetSlider.CurrentPositionX:
                     return this.Left + this.thumbX;
                 case PropertyGetSlider.RightEdgeX:
-                    return this.Left + this.thumbX + this.Width - this.travel;
+                    return this.Left + this.thumbX + this.ThumbWidth;
                 case PropertyGetSlider.DefaultX:
                     // The X of value 0: Initialize's x, or the last Area's.
                     return this.Left;
@@ -303,7 +303,17 @@ namespace SliderControl
             {
                 return 0;
             }
-            return Math.Max(0, Math.Min(this.travel, x)) * VALUE_MAX / this.travel;
+            return this.InTravel(x) * VALUE_MAX / this.travel;
+        }
+
+        private int InTravel(int x)
+        {
+            return Math.Max(0, Math.Min(this.travel, x));
+        }
+
+        private int ThumbWidth
+        {
+            get { return this.Width - this.travel; }
         }
 
         private bool MouseActive
@@ -347,7 +357,7 @@ namespace SliderControl
 
         private bool ThumbContains(int x)
         {
-            return (x >= this.thumbX) && (x < this.thumbX + this.Width - this.travel);
+            return (x >= this.thumbX) && (x < this.thumbX + this.ThumbWidth);
         }
 
         /// <summary>
@@ -400,7 +410,7 @@ namespace SliderControl
             }
             if (e.Button == MouseButtons.Left)
             {
-                this.clickedValue = this.ToValue(e.X - (this.Width - this.travel) / 2);
+                this.clickedValue = this.ToValue(e.X - this.ThumbWidth / 2);
                 this.OnMyEvent(EventTypeSlider.MouseLeftButtonDoubleClick);
                 this.OnMyEvent(EventTypeSlider.MouseDoubleClick);
             }
