@@ -69,7 +69,7 @@ public class BasicDisplayTests : IDisposable
         Host.Mouse(this.lower, "MouseMove", MouseButtons.Left, 65);
         Assert.Equal(65, this.upper.GetProperty(PropertyGetSlider.CurrentPositionX));
         Host.Mouse(this.lower, "MouseUp", MouseButtons.Left, 65);
-        Assert.Equal(new[] { "CurPosUpper SeekStart -1", "CurPosLower CurrentPositionMoving 19800", "CurPosLower NewPosition 19801" }, this.log);
+        Assert.Equal(new[] { "CurPosLower SeekStart -1", "CurPosLower CurrentPositionMoving 19800", "CurPosLower NewPosition 19801" }, this.log);
         Assert.Equal(19801, this.upper.GetPropertyLong(PropertyGetSlider.PreviousPositionValue));
         Assert.True(this.upper.Visible);
     }

@@ -116,7 +116,7 @@ public class LessonFilesTests : IDisposable
         this.files.SetCommand(LFCommandType.DisableHandoutFiles);
         Assert.False(this.files.GetControlStatus(LFControlType.ButtonMyFiles));
         Assert.True(this.files.GetControlStatus(LFControlType.ButtonSessionFiles));
-        Assert.True(this.files.GetControlStatus(LFControlType.ButtonHandoutFiles));
+        Assert.False(this.files.GetControlStatus(LFControlType.ButtonHandoutFiles));
         Assert.True(this.files.GetControlStatus(LFControlType.MyFilesText));
 
         this.files.SetCommand(LFCommandType.HideSessionFiles);
@@ -262,15 +262,27 @@ public class LessonFilesTests : IDisposable
         Assert.True(Host.Pump(() => new FileInfo(saved).Length == "second".Length && this.Events().Contains(request) && Released(shared)));
     }
 
+    /// <summary>
+    /// A missing source, and a folder that nobody may write to (even root may not write in /sys).
+    /// </summary>
     [Fact]
     public void L7_AFailedCopyShowsTheFailureMessage()
     {
-        this.ListHandouts(Path.Combine(this.folder, "missing.pdf"));
-        List<string> dialogs = new List<string>();
-        using (Host.Answer(this.form, DialogResult.OK, dialogs))
+        string shared = Path.Combine(this.folder, "notes.pdf");
+        File.WriteAllText(shared, "first");
+        FieldInfo saveFolder = typeof(LessonFilesControl).GetField("m_sHandoutSaveFolder", BindingFlags.Instance | BindingFlags.NonPublic);
+        foreach (string source in new[] { Path.Combine(this.folder, "missing.pdf"), shared })
         {
-            Host.Send(this.list, "DoubleClick", EventArgs.Empty);
-            Assert.True(Host.Pump(() => dialogs.Contains("Save as")));
+            this.files.SetCommand(LFCommandType.ClearFileArea);
+            this.ListHandouts(source);
+            if (source == shared)
+                saveFolder.SetValue(this.files, "/sys");
+            List<string> dialogs = new List<string>();
+            using (Host.Answer(this.form, DialogResult.OK, dialogs))
+            {
+                Host.Send(this.list, "DoubleClick", EventArgs.Empty);
+                Assert.True(Host.Pump(() => dialogs.Contains("Save as")), source);
+            }
         }
     }
 

@@ -346,7 +346,7 @@ namespace BasicDisplayControl
 				case EventTypeSlider.Engage:
 					SlaveModeOn(ref curPosUpperSlider);
 
-					OnMyEvent(new MyEventArgs(DBControlType.CurPosUpper, EventTypeDisplayBasic.SeekStart, NOPARAM));
+					OnMyEvent(new MyEventArgs(DBControlType.CurPosLower, EventTypeDisplayBasic.SeekStart, NOPARAM));
 					break;
 				case EventTypeSlider.Move:
 					SlaveModeMove(ref curPosLowerSlider, ref curPosUpperSlider);

@@ -304,7 +304,7 @@ namespace GraphDisplayControl {
                 case EventTypeSlider.Clicked :
                     SlaveModeOn( /* master */ ref curPosUpperSlider);
                     // Notify user event
-                    OnMyEvent(new MyEventArgs(EventTypeDisplayGraph.SeekStart, DGControlType.CurrentPositionSliderUpper));
+                    OnMyEvent(new MyEventArgs(EventTypeDisplayGraph.SeekStart, DGControlType.CurrentPositionSliderLower));
                     break;
                 case EventTypeSlider.Moving :
                     SlaveModeMove( /* master */ ref curPosLowerSlider, /* slave */ ref curPosUpperSlider);
@@ -491,7 +491,12 @@ namespace GraphDisplayControl {
                     Marshal.FreeHGlobal(ipImageMeasures);
                     Marshal.FreeHGlobal(ipPreCalcedSample);
                 }
+                Image oldImage = pBox.Image;
                 pBox.Image = bmp;
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
             }
             catch (Exception)
             {

@@ -484,7 +484,7 @@ namespace PlayerControl
                     this.handoutLabel.Enabled = true;
                     break;
                 case LFCommandType.DisableHandoutFiles:
-                    this.handoutButton.Enabled = true;
+                    this.handoutButton.Enabled = false;
                     this.handoutLabel.Enabled = false;
                     break;
                 case LFCommandType.HideHandoutFiles:
@@ -753,6 +753,11 @@ namespace PlayerControl
 
         private void ShowFileSaveFailedDialog(string filename)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<string>(ShowFileSaveFailedDialog), filename);
+                return;
+            }
             MessageBox.Show(this, saveFailedText + "\n" + filename, saveAsText, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -819,9 +824,9 @@ namespace PlayerControl
 
         /// <summary>
         /// Runs on a thread-pool thread through the delegate's BeginInvoke, so the
-        /// HandoutRequestFile event and the failure message box are raised off the UI thread. Only
-        /// paths starting with two backslashes are copied here; any other source is requested from
-        /// the host, and the destination is not passed along.
+        /// HandoutRequestFile event is raised off the UI thread; the failure message box is queued
+        /// to the UI thread. Only paths starting with two backslashes are copied here; any other
+        /// source is requested from the host, and the destination is not passed along.
         /// </summary>
         private void HandoutFileCopy(string source, string destination, bool overwrite)
         {
@@ -838,7 +843,7 @@ namespace PlayerControl
             }
             catch (UnauthorizedAccessException)
             {
-                return;
+                this.ShowFileSaveFailedDialog(destination);
             }
             catch (System.IO.IOException)
             {
@@ -964,8 +969,7 @@ namespace PlayerControl
 
         private void handoutButton_EventButton(object sender, ButtonControl.MyEventArgs e)
         {
-            // The label's Enabled flag gates the switch here, since the button may be enabled
-            // while the label is not.
+            // The label's Enabled flag gates the switch here.
             if (this.handoutLabel.Enabled)
             {
                 this.SetCommand(LFCommandType.EnableHandoutFiles);
