@@ -195,9 +195,10 @@ public class LessonFilesTests : IDisposable
     }
 
     /// <summary>
-    /// The list holds a handout on a share (copied here) and a local one (asked of the host).
+    /// The list holds a handout on a share (copied here) and a local one (asked of the host). They
+    /// are saved into target, by default a new folder.
     /// </summary>
-    private string ListHandouts(string shared)
+    private string ListHandouts(string shared, string target = null)
     {
         this.files.SetProperty(LFControlType.HandoutFilesSaveAs, "Save as");
         this.files.SetProperty(LFControlType.HandoutFilesReplaceFile, "exists. Replace it?");
@@ -207,7 +208,7 @@ public class LessonFilesTests : IDisposable
         this.files.AddFileArea("/lesson/local.pdf");
         this.list.SelectedIndex = 0;
         this.list.SetSelected(1, true);
-        string target = Path.Combine(this.folder, "saved");
+        target = target ?? Path.Combine(this.folder, "saved");
         Directory.CreateDirectory(target);
         typeof(LessonFilesControl).GetField("m_sHandoutSaveFolder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this.files, target);
         return target;
@@ -270,13 +271,10 @@ public class LessonFilesTests : IDisposable
     {
         string shared = Path.Combine(this.folder, "notes.pdf");
         File.WriteAllText(shared, "first");
-        FieldInfo saveFolder = typeof(LessonFilesControl).GetField("m_sHandoutSaveFolder", BindingFlags.Instance | BindingFlags.NonPublic);
-        foreach (string source in new[] { Path.Combine(this.folder, "missing.pdf"), shared })
+        foreach (var (source, target) in new[] { (Path.Combine(this.folder, "missing.pdf"), (string) null), (shared, "/sys") })
         {
             this.files.SetCommand(LFCommandType.ClearFileArea);
-            this.ListHandouts(source);
-            if (source == shared)
-                saveFolder.SetValue(this.files, "/sys");
+            this.ListHandouts(source, target);
             List<string> dialogs = new List<string>();
             using (Host.Answer(this.form, DialogResult.OK, dialogs))
             {
