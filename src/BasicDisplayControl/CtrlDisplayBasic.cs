@@ -442,7 +442,7 @@ namespace BasicDisplayControl
 				case DBControlType.TabulatorLeft:
 					if (property == DBControlProperty.ResetLeftTabulator)
 					{
-						tabLeftSlider.SetProperty(PropertySetSlider.Position, (long) 0);
+						tabLeftSlider.SetProperty(PropertySetSlider.Position, 0);
 					}
 					if (property == DBControlProperty.Hide)
 					{
@@ -458,7 +458,7 @@ namespace BasicDisplayControl
 					{
 						// 100000 is the end of the position scale. The left tab resets to 0, the
 						// start.
-						tabRightSlider.SetProperty(PropertySetSlider.Position, (long) 100000);
+						tabRightSlider.SetProperty(PropertySetSlider.Position, 100000);
 					}
 					if (property == DBControlProperty.Hide)
 					{
@@ -492,8 +492,8 @@ namespace BasicDisplayControl
 				case DBControlType.BothCurPos:
 					if (property == DBControlProperty.ResetBothCurPos)
 					{
-						curPosLowerSlider.SetProperty(PropertySetSlider.Position, (long) 0);
-						curPosUpperSlider.SetProperty(PropertySetSlider.Position, (long) 0);
+						curPosLowerSlider.SetProperty(PropertySetSlider.Position, 0);
+						curPosUpperSlider.SetProperty(PropertySetSlider.Position, 0);
 					}
 					break;
 				case DBControlType.SpeakTimeLabel:
