@@ -281,7 +281,7 @@ namespace GraphDisplayControl {
             switch (e.Event)
             {
                 case EventTypeSlider.Clicked :
-                    SlaveModeOn( /* master */ ref curPosLowerSlider);
+                    SlaveModeOn( /* slave */ ref curPosLowerSlider);
                     // Notify user event
                     OnMyEvent(new MyEventArgs(EventTypeDisplayGraph.SeekStart, DGControlType.CurrentPositionSliderUpper));
                     break;
@@ -302,7 +302,7 @@ namespace GraphDisplayControl {
             switch (e.Event)
             {
                 case EventTypeSlider.Clicked :
-                    SlaveModeOn( /* master */ ref curPosUpperSlider);
+                    SlaveModeOn( /* slave */ ref curPosUpperSlider);
                     // Notify user event
                     OnMyEvent(new MyEventArgs(EventTypeDisplayGraph.SeekStart, DGControlType.CurrentPositionSliderLower));
                     break;
@@ -380,7 +380,7 @@ namespace GraphDisplayControl {
                     // give 0.1 samples per unit; a 30000 page then spans 3000 samples, which is 10
                     // samples per column on a 300-pixel bitmap. This assumes iPeriod uses the same
                     // unit as GRAPHPAGE_DURATION_MS.
-                    double imgArea_perSample = (double) (GRAPHPAGE_DURATION_MS / imgArea_perSec / bmp.Width);
+                    double imgArea_perSample = GRAPHPAGE_DURATION_MS / imgArea_perSec / bmp.Width;
                     // First sample of the current page. With the example above, page 1 starts at
                     // sample 3000.
                     long sampleIndex = (long) (graphPage * GRAPHPAGE_DURATION_MS * sample_perSec);
@@ -410,7 +410,7 @@ namespace GraphDisplayControl {
                                 (data.iData[index] != 0))
                             {
                                 // Levels of 16383.5 and above count as full height.
-                                double weight = (double) data.iData[index] / 16383.5;
+                                double weight = data.iData[index] / 16383.5;
                                 if (weight > 1.0)
                                     weight = 1.0;
                                 double weightMeasure = weight * ((double)bmpData.Height/2);
@@ -432,9 +432,8 @@ namespace GraphDisplayControl {
 
                             // The pixel's blue and green bytes come from ForeColor's B and G. The
                             // red byte is set from the level and the alpha byte from the balance.
-                            int pB = this.ForeColor.R;
                             int pG = this.ForeColor.G;
-                            int pR = this.ForeColor.B;
+                            int pB = this.ForeColor.B;
                             // balPerc runs from -1 to 1 for a balance of -100 to 100. Negative
                             // values fade the program track and positive values fade the student
                             // track. For example, balance -40 gives the program track 0.6 and the
@@ -442,14 +441,14 @@ namespace GraphDisplayControl {
                             if (trackType == graphType.program)
                             {
                                 if (balPerc >= 0)
-                                    balanceOpacity = (double)1;
+                                    balanceOpacity = 1;
                                 else
                                     balanceOpacity = balPerc + 1;
                             }
                             else
                             {
                                 if (balPerc <= 0)
-                                    balanceOpacity = (double)1;
+                                    balanceOpacity = 1;
                                 else
                                     balanceOpacity = 1 - balPerc;
                             }
@@ -457,7 +456,7 @@ namespace GraphDisplayControl {
                             // The floor keeps a fully faded track faintly visible. At a balance of
                             // ±100 the alpha is (int)(255 * 0.05) = 12.
                             if (balanceOpacity < 0.05)
-                                balanceOpacity = (double) 0.05;
+                                balanceOpacity = 0.05;
 
                             // Pixels are written as one int per pixel, row after row. This relies
                             // on the stride of Format32bppArgb being width * 4.
@@ -480,8 +479,8 @@ namespace GraphDisplayControl {
                                     else
                                     {
                                         *ptrPixelData++ =
-                                            pR + (pG << 8) + ((int)((double)255 * (1 - opacity)) << 16)
-                                               + ((int)((double)255 * balanceOpacity) << 24);
+                                            pB + (pG << 8) + ((int)(255 * (1 - opacity)) << 16)
+                                               + ((int)(255 * balanceOpacity) << 24);
                                     }
                                 }
                             }
