@@ -575,7 +575,7 @@ namespace PlayerControl
         {
             try
             {
-                updateListBoxColorBlink();
+                updateHandoutLabelColorBlink();
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -607,15 +607,15 @@ namespace PlayerControl
                 }
             }
 
-            // update listbox color
-            this.updateListBoxColor(Color.Transparent);
+            // update handout label color
+            this.updateHandoutLabelColor(Color.Transparent);
         }
 
-        private void updateListBoxColor(Color color)
+        private void updateHandoutLabelColor(Color color)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<Color>(updateListBoxColor), color);
+                BeginInvoke(new Action<Color>(updateHandoutLabelColor), color);
                 return;
             }
             this.handoutLabel.BackColor = color;
@@ -625,11 +625,11 @@ namespace PlayerControl
         /// Transparent turns pink; any other colour, including one set elsewhere, turns back to
         /// transparent.
         /// </summary>
-        private void updateListBoxColorBlink()
+        private void updateHandoutLabelColorBlink()
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(updateListBoxColorBlink));
+                BeginInvoke(new Action(updateHandoutLabelColorBlink));
                 return;
             }
             
@@ -638,7 +638,7 @@ namespace PlayerControl
             {
                 color = Color.Pink;
             }
-            this.updateListBoxColor(color);
+            this.updateHandoutLabelColor(color);
         }
 
         /// <summary>
